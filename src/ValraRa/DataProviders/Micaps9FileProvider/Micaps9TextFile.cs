@@ -6,7 +6,7 @@ using System.IO;
 using System.Text;
 using GeoAPI.Geometries;
 using GeoAPI.Coordinates;
-using ValraRa.SpatialOperations;
+using ValraRa.Data.Providers.DataProcessStrategy;
 using GeoAPI.CoordinateSystems.Transformations;
 
 namespace ValraRa.Data.Providers
