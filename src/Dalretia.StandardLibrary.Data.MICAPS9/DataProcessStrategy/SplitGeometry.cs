@@ -73,15 +73,9 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
                 }
                 prevX = x;
                 prevY = y;
-                if (nodes[i].Belong1Flag)
-                {
-                    output1.Add(nodes[i].Point);
-                }
-                else
-                {
-                    output2.Add(nodes[i].Point);
-                }
             }
+            foreach (SplitNode node in nodes)
+                Output(node.Belong1Flag, output1, output2, node.Point);
         }
 
         private static double ClipLatitude(double x, double x0, double y0, double x1, double y1)
