@@ -148,7 +148,7 @@ namespace ValraRa.Data.Providers
         {
             foreach (var point in points)
             {
-                yield return _geoFactory.CoordinateFactory.Create(point.X, point.Y);
+                yield return ConvertPoint(_geoFactory.CoordinateFactory.Create(point.X, point.Y));
             }
         }
 

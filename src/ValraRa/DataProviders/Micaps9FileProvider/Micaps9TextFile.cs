@@ -147,7 +147,7 @@ namespace ValraRa.Data.Providers
         private IEnumerable<ICoordinate> ConvertToCooridinates(IEnumerable<Point2D> points)
         {
             foreach (var point in points)
-                yield return _geoFactory.CoordinateFactory.Create(point.X, point.Y);
+                yield return ConvertPoint(_geoFactory.CoordinateFactory.Create(point.X, point.Y));
         }
 
 
