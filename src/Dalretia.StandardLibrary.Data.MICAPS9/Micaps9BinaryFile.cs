@@ -62,7 +62,8 @@ namespace ValraRa.Data.Providers
         /// </summary>
         public override IEnumerable<IFeature> ReadFeatures(int ProjectionSrid, Point2D geoCenter, Point2D startPoint, Point2D endPoint)
         {
-            using (var binaryReader = new BinaryReader(_fileStream))
+            _fileStream.Seek(0, SeekOrigin.Begin);
+            using (var binaryReader = new BinaryReader(_fileStream, System.Text.Encoding.UTF8, true))
             {
                 string firstLine = binaryReader.ReadString();//如:cimiss c1d20120622080 .000
                 string[] firstItems = firstLine.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

@@ -33,7 +33,7 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
                     coordinates[i] = new Point2D(x, y); ;
                 }
             }
-            if (MinPoint.Y > StartPoint.Y || MinPoint.Y < EndPoint.Y)
+            if (MaxPoint.Y > StartPoint.Y || MinPoint.Y < EndPoint.Y)
             {
                 for (int i = 0; i < coordinates.Count; i++)
                 {

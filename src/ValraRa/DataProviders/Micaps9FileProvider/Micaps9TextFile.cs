@@ -50,7 +50,8 @@ namespace ValraRa.Data.Providers
             {
                 throw new InvalidOperationException("file is not opened, can't read data!");
             }
-            using (StreamReader sr = new StreamReader(_fileStream, Encoding.Default))
+            _fileStream.Seek(0, SeekOrigin.Begin);
+            using (StreamReader sr = new StreamReader(_fileStream, Encoding.Default, leaveOpen: true))
             {
                 string strID = ReadNextWord(sr);
 
@@ -222,7 +223,11 @@ namespace ValraRa.Data.Providers
             // 2：March
             if (filetype == 1)
             {
-                int PointCount = Convert.ToInt32(ReadNextWord(sr));
+                string strPointCount = ReadNextWord(sr);
+                if (string.IsNullOrEmpty(strPointCount))
+                    return 0;
+
+                int PointCount = Convert.ToInt32(strPointCount);
                 feaProperty.Set(Micaps9DataAttributes.PointCount, PointCount);
                 int LineType = Convert.ToInt32(ReadNextWord(sr));
                 feaProperty.Set(Micaps9DataAttributes.LineType, LineType);
