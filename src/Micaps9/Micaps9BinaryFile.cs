@@ -19,7 +19,7 @@ namespace ValraRa.Data.Providers
     internal class Micaps9BinaryFile : Micaps9File
     {
 
-        private  CoordinatesProcessBase _cooridnatesProcessor;
+        private  CoordinatesProcessBase _coordinatesProcessor;
 
 
         /// <summary>
@@ -38,18 +38,18 @@ namespace ValraRa.Data.Providers
         /// 构造micaps9格点文件对象，该类可以用于自身命令出图，MICAPS平台命令出图（示例如下:Z:\data\data\nafp\imp_ecmf\ECMF_18_MSLP_20120624080.000）
         /// 当为后一种情况时该类会自动识别时间信息及高度层次
         /// </summary>
-        /// <param name="fileanme">格点文件的文件名</param>
+        /// <param name="fileName">格点文件的文件名</param>
         /// <param name="factory">生成的图形要素集合使用的坐标系统工厂</param>
         /// <param name="trans">生成的图形要素集合使用的坐标转换对象</param>
         /// <param name="needClipping">是否需要经纬线截断处理</param>
-        public Micaps9BinaryFile(string fileanme, IGeometryFactory factory, ICoordinateTransformation trans, bool needClipping)
-            : base(fileanme, factory, trans, needClipping)
+        public Micaps9BinaryFile(string fileName, IGeometryFactory factory, ICoordinateTransformation trans, bool needClipping)
+            : base(fileName, factory, trans, needClipping)
         {
 
 
             if (needClipping)
             {
-                _cooridnatesProcessor = new WorldBorderCoordinatesProcess();
+                _coordinatesProcessor = new WorldBorderCoordinatesProcess();
             }
 
         }
@@ -84,46 +84,46 @@ namespace ValraRa.Data.Providers
                     {
                         yield break;
                     }
-                    int nLev = Convert.ToInt32(thirdLineItems[0]);
+                    int pointCount = Convert.ToInt32(thirdLineItems[0]);
                     int nGrade = Convert.ToInt32(thirdLineItems[1]);
                     bool fillOrSmooth = Convert.ToInt32(thirdLineItems[2]) == 1;
                     string charColor = thirdLineItems[7];
                     var points = new List<Point2D>();
 
-                    double maxLongtitude = -180;
-                    double minLongtitude = 180;
+                    double maxLongitude = -180;
+                    double minLongitude = 180;
                     double maxLatitude = -90;
                     double minLatitude = 90;
-                    for (int i = 0; i < nLev; i++)
+                    for (int i = 0; i < pointCount; i++)
                     {
                         double x = binaryReader.ReadSingle();
                         double y = binaryReader.ReadSingle();
                         points.Add(new Point2D(x, y));
-                        if (x > maxLongtitude)
-                            maxLongtitude = x;
-                        if (x < minLongtitude)
-                            minLongtitude = x;
+                        if (x > maxLongitude)
+                            maxLongitude = x;
+                        if (x < minLongitude)
+                            minLongitude = x;
                         if (y > maxLatitude)
                             maxLatitude = y;
 
                         if (y < minLatitude)
                             minLatitude = y;
                     }
-                    if (_needClipping && _cooridnatesProcessor != null)
+                    if (_needClipping && _coordinatesProcessor != null)
                     {
 
-                        _cooridnatesProcessor.ProjectionSrid = ProjectionSrid;
-                        _cooridnatesProcessor.MinPoint = new Point2D(minLongtitude, minLatitude);
-                        _cooridnatesProcessor.MaxPoint = new Point2D(maxLongtitude, maxLatitude);
-                        _cooridnatesProcessor.StartPoint = startPoint;
-                        _cooridnatesProcessor.EndPoint = endPoint;
-                        _cooridnatesProcessor.GeoCenter = geoCenter;
-                        foreach (var pointsList in _cooridnatesProcessor.Process(points))
+                        _coordinatesProcessor.ProjectionSrid = ProjectionSrid;
+                        _coordinatesProcessor.MinPoint = new Point2D(minLongitude, minLatitude);
+                        _coordinatesProcessor.MaxPoint = new Point2D(maxLongitude, maxLatitude);
+                        _coordinatesProcessor.StartPoint = startPoint;
+                        _coordinatesProcessor.EndPoint = endPoint;
+                        _coordinatesProcessor.GeoCenter = geoCenter;
+                        foreach (var pointsList in _coordinatesProcessor.Process(points))
                         {
                             if (pointsList.Count == 0)
                                 continue;
                             IFeature feature = new Feature(null, featureCount.ToString());
-                            feature.Geometry = CreateGeometry(ConvertToCooridinates(pointsList), fillOrSmooth);
+                            feature.Geometry = CreateGeometry(ConvertToCoordinates(pointsList), fillOrSmooth);
                             featureCount++;
                             yield return feature;
 
@@ -132,7 +132,7 @@ namespace ValraRa.Data.Providers
                     else
                     {
                         IFeature feature = new Feature(null, featureCount.ToString());
-                        feature.Geometry = CreateGeometry(ConvertToCooridinates(points), fillOrSmooth);
+                        feature.Geometry = CreateGeometry(ConvertToCoordinates(points), fillOrSmooth);
                         featureCount++;
                         yield return feature;
 
@@ -145,7 +145,7 @@ namespace ValraRa.Data.Providers
 
 
         #endregion
-        private IEnumerable<ICoordinate> ConvertToCooridinates(IEnumerable<Point2D> points)
+        private IEnumerable<ICoordinate> ConvertToCoordinates(IEnumerable<Point2D> points)
         {
             foreach (var point in points)
             {

@@ -13,7 +13,7 @@ namespace ValraRa.Data.Providers
 {
     public class Micaps9TextFile : Micaps9File
     {
-        private CoordinatesProcessBase _cooridnatesProcessor = null;
+        private CoordinatesProcessBase _coordinatesProcessor = null;
          /// <summary>
         /// MICAPS第九类单分析文件数据提供者的构造函数
         /// </summary>
@@ -33,7 +33,7 @@ namespace ValraRa.Data.Providers
         {
             if (needClipping)
             {
-                _cooridnatesProcessor = new WorldBorderCoordinatesProcess();
+                _coordinatesProcessor = new WorldBorderCoordinatesProcess();
             }
         }
         /// <summary>
@@ -92,16 +92,16 @@ namespace ValraRa.Data.Providers
 
                         var points = ReadCoordinates(sr, PointCount, out minPoint, out maxPoint);
                         //将当前要素的所有经纬度转成需要的坐标
-                        if (_needClipping && _cooridnatesProcessor != null)
+                        if (_needClipping && _coordinatesProcessor != null)
                         {
-                            _cooridnatesProcessor.ProjectionSrid = ProjectionSrid;
-                            _cooridnatesProcessor.MinPoint = minPoint;
-                            _cooridnatesProcessor.MaxPoint = maxPoint;
-                            _cooridnatesProcessor.StartPoint = startPoint;
-                            _cooridnatesProcessor.EndPoint = endPoint;
-                            _cooridnatesProcessor.GeoCenter = geoCenter;
+                            _coordinatesProcessor.ProjectionSrid = ProjectionSrid;
+                            _coordinatesProcessor.MinPoint = minPoint;
+                            _coordinatesProcessor.MaxPoint = maxPoint;
+                            _coordinatesProcessor.StartPoint = startPoint;
+                            _coordinatesProcessor.EndPoint = endPoint;
+                            _coordinatesProcessor.GeoCenter = geoCenter;
 
-                            var convertedPointListLists = _cooridnatesProcessor.Process(points);
+                            var convertedPointListLists = _coordinatesProcessor.Process(points);
 
                             foreach (var pointList in convertedPointListLists)
                             {
@@ -114,7 +114,7 @@ namespace ValraRa.Data.Providers
                                     feature.Set(feaProperty.Elements[i], feaProperty.Get(feaProperty.Elements[i]).ToString());
 
                                 bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1 ? true : false;
-                                feature.Geometry = CreateGeometry(ConvertToCooridinates(pointList), isFill);
+                                feature.Geometry = CreateGeometry(ConvertToCoordinates(pointList), isFill);
 
                                 FeatureIndex++;
                                 yield return feature;
@@ -130,7 +130,7 @@ namespace ValraRa.Data.Providers
 
                             bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1 ? true : false;
 
-                            feature.Geometry = CreateGeometry(ConvertToCooridinates(points), isFill);
+                            feature.Geometry = CreateGeometry(ConvertToCoordinates(points), isFill);
 
                             FeatureIndex++;
                             yield return feature;
@@ -145,7 +145,7 @@ namespace ValraRa.Data.Providers
         /// </summary>
         /// <param name="points"></param>
         /// <returns></returns>
-        private IEnumerable<ICoordinate> ConvertToCooridinates(IEnumerable<Point2D> points)
+        private IEnumerable<ICoordinate> ConvertToCoordinates(IEnumerable<Point2D> points)
         {
             foreach (var point in points)
                 yield return ConvertPoint(_geoFactory.CoordinateFactory.Create(point.X, point.Y));
@@ -263,9 +263,9 @@ namespace ValraRa.Data.Providers
                     feaProperty.Set(Micaps9DataAttributes.LineWidth, LineWidth);
                     LineType = Convert.ToInt32(ReadNextWord(sr));
 
-                    string PointIndex = ReadNextWord(sr);
-                    PointIndex = ReadNextWord(sr);
-                    feaProperty.Set(Micaps9DataAttributes.Name, PointIndex);
+                    string Name = ReadNextWord(sr);
+                    Name = ReadNextWord(sr);
+                    feaProperty.Set(Micaps9DataAttributes.Name, Name);
                     return PointCount;
                 }
                 catch (Exception)
