@@ -113,7 +113,7 @@ namespace ValraRa.Data.Providers
                                 for (int i = 0; i < feaProperty.Elements.Length; i++)
                                     feature.Set(feaProperty.Elements[i], feaProperty.Get(feaProperty.Elements[i]).ToString());
 
-                                bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1 ? true : false;
+                                bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1;
                                 feature.Geometry = CreateGeometry(ConvertToCoordinates(pointList), isFill);
 
                                 FeatureIndex++;
@@ -128,7 +128,7 @@ namespace ValraRa.Data.Providers
                             for (int i = 0; i < feaProperty.Elements.Length; i++)
                                 feature.Set(feaProperty.Elements[i], feaProperty.Get(feaProperty.Elements[i]).ToString());
 
-                            bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1 ? true : false;
+                            bool isFill = Convert.ToInt32(feature[Micaps9DataAttributes.Fill].ToString()) == 1;
 
                             feature.Geometry = CreateGeometry(ConvertToCoordinates(points), isFill);
 
@@ -170,12 +170,8 @@ namespace ValraRa.Data.Providers
             double maxY = -90;
             for (int j = 0; j < pointCount; j++)
             {
-                double x = 0;
-                double y = 0;
-
-
-                x = Convert.ToDouble(ReadNextWord(sr));
-                y = Convert.ToDouble(ReadNextWord(sr));
+                double x = Convert.ToDouble(ReadNextWord(sr));
+                double y = Convert.ToDouble(ReadNextWord(sr));
 
                 if (x > maxX)
                     maxX = x;
@@ -187,8 +183,7 @@ namespace ValraRa.Data.Providers
                 if (y < minY)
                     minY = y;
 
-                Point2D p2D = new Point2D(x, y);
-                list.Add(p2D);
+                list.Add(new Point2D(x, y));
             }
 
 

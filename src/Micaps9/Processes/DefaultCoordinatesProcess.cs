@@ -30,7 +30,7 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
                         x = x - 360;
 
                     double y = coordinates[i].Y;
-                    coordinates[i] = new Point2D(x, y); ;
+                    coordinates[i] = new Point2D(x, y);
                 }
             }
             if (MaxPoint.Y > StartPoint.Y || MinPoint.Y < EndPoint.Y)
@@ -43,7 +43,7 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
                         y = StartPoint.Y;
                     if (y < EndPoint.Y)
                         y = EndPoint.Y;
-                    coordinates[i] = new Point2D(x, y); ;
+                    coordinates[i] = new Point2D(x, y);
                 }
             }
             yield return coordinates;

@@ -80,8 +80,7 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
 
         private static double ClipLatitude(double x, double x0, double y0, double x1, double y1)
         {
-            double y = y0 + (x - x0) * (y1 - y0) / (x1 - x0);
-            return y;
+            return y0 + (x - x0) * (y1 - y0) / (x1 - x0);
         }
 
         static void Output(bool flag, IList<Point2D> output1, IList<Point2D> output2, Point2D point)

@@ -29,7 +29,7 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
                     if (x > GeoCenter.X + 180)  // 转换后可能两边的点都超了，所以没用else if
                         x = x - 360;
                     double y = coordinates[i].Y;
-                    coordinates[i] = new Rendering2D.Point2D(x, y); ;
+                    coordinates[i] = new Rendering2D.Point2D(x, y);
                     if (x > maxX)
                         maxX = x;
                     if (x < minX)
@@ -81,7 +81,6 @@ namespace ValraRa.Data.Providers.DataProcessStrategy
             {
                 yield return coordinates;
             }
-            yield break;
         }
         #endregion
     }
